@@ -680,6 +680,52 @@ namespace ObleNex.Public
             // An empty string is passed because non-bidding ads carry no bid response.
             return await InstanceController.PlacementsController.PlayAd(placement, config, info, string.Empty);
 		}
+
+		/// <summary>
+		/// Use this API call to prepare a header bidding ad from the markup of the winning bid, to be shown later using PlayMediatedAdAsync.
+		/// </summary>
+		/// <param name="placement">The id of the header bidding placement the bid was won for.</param>
+		/// <param name="headerBiddingMarkup">The ad markup of the bid response.</param>
+		/// <returns>true if the markup is valid and the placement exists, so the ad is being loaded.</returns>
+		public bool LoadMediatedAd(string placement, string headerBiddingMarkup)
+		{
+            try
+            {
+                if (InstanceController.PlacementsController == null)
+                {
+                    Instrumentation.LogError("Can't load placement if placements aren't initialized yet!", nameof(LoadMediatedAd));
+                    return false;
+                }
+                return InstanceController.MediationController.LoadMediatedAd(placement, headerBiddingMarkup);
+            }
+            catch (Exception ex)
+            {
+                // Markup whose adunit is not base64 gzip throws while it is decoded; it is refused.
+                Instrumentation.LogException(ex, nameof(LoadMediatedAd));
+                return false;
+            }
+		}
+
+		/// <summary>
+		/// Attempt to play a header bidding ad that was previously loaded via LoadMediatedAd; the markup's impression trackers are sent once it starts.
+		/// </summary>
+		/// <param name="config">Ad configurations, as for PlayAdAsync.</param>
+		/// <param name="placement">The id of the header bidding placement you want to play an ad for.</param>
+		/// <param name="headerBiddingMarkup">The same ad markup that was given to LoadMediatedAd.</param>
+		/// <returns>PrineMex status info.</returns>
+		public async Task<PrineMex> PlayMediatedAdAsync(AdConfig config, string placement, string headerBiddingMarkup)
+		{
+			PrineMex info = new PrineMex();
+			info.Placement = placement;
+            if (InstanceController.PlacementsController == null)
+            {
+                info.Success = false;
+                info.ErrorMessage = "Can't load placement if placements aren't initialized yet!";
+                Instrumentation.LogError(info.ErrorMessage, nameof(PlayMediatedAdAsync));
+                return info;
+            }
+            return await InstanceController.PlacementsController.PlayAd(placement, config, info, headerBiddingMarkup);
+		}
 		#endregion Waterfall and Non-Bidding Ads Management
 
 		#region Event Notification Methods

@@ -215,6 +215,7 @@ internal class InitializationController : ControllerInterfaces.IInitializationCo
         // Taken from the caller's config on every start, so it reflects the latest ObleNexConfig.
         InstanceController.InitializationController.PublisherDisabledAshwid = config.PublisherDisabledAshwidTracking;
         PlatformDisableAdId = InstanceController.PersistentSettingsController.PlatformDisabledAdId;
+        InstanceController.EndpointController.AddConfigPathToUrl(config.ApiEndpoint?.AbsoluteUri);
 
         if (!await GetNewConfigOrApplyOldConfig(onInitFailed))
         {

@@ -449,9 +449,20 @@ namespace ObleNex.Controllers
 
             var archiveFilePath = Path.Combine(bundleFolder.DesktopFolderPath, filename);
             var extractPath = Path.Combine(socmaCache.DesktopFolderPath, creativeFolderName);
-            // overwriteFiles lets a repeated download replace earlier extracted files instead of
-            // throwing.
-            ZipFile.ExtractToDirectory(archiveFilePath, extractPath, overwriteFiles: true);
+            // Each entry overwrites an earlier extracted file instead of throwing; an entry that
+            // would land outside the bundle folder throws, as ExtractToDirectory does.
+            using (ZipArchive archive = ZipFile.OpenRead(archiveFilePath))
+            {
+                foreach (ZipArchiveEntry entry in archive.Entries)
+                {
+                    string entryPath = Path.Combine(extractPath, entry.FullName);
+                    if (!IsInsideFolder(extractPath, entryPath))
+                        throw new IOException($"{entry.FullName} would be extracted outside {extractPath}.");
+                    Directory.CreateDirectory(Path.GetDirectoryName(entryPath)!);
+                    if (entry.Name.Length > 0)
+                        entry.ExtractToFile(entryPath, true);
+                }
+            }
         }
 
         /// <summary>
@@ -513,7 +524,7 @@ namespace ObleNex.Controllers
             string fullBase = Path.GetFullPath(baseFolder);
             // A trailing separator is added so "C:\cache" does not match the sibling
             // "C:\cache2\file".
-            if (!Path.EndsInDirectorySeparator(fullBase))
+            if (!fullBase.EndsWith(Path.DirectorySeparatorChar.ToString()) && !fullBase.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
                 fullBase += Path.DirectorySeparatorChar;
             // Case-insensitive because Windows paths are compared without case.
             return Path.GetFullPath(path).StartsWith(fullBase, StringComparison.OrdinalIgnoreCase);

@@ -14,5 +14,15 @@ namespace ObleNex.Public
         /// Denotes consent denied status.
         /// </summary>
         ConsentDenied = 2,
+
+        /// <summary>
+        /// Denotes consent denied because the user did not answer in time.
+        /// </summary>
+        ConsentDeniedByTimeout = 3,
+
+        /// <summary>
+        /// Denotes a status that could not be determined.
+        /// </summary>
+        UnknownDueToError = 4,
     }
 }

@@ -1,4 +1,4 @@
-using ObleNex.Controllers.InstanceController;
+using static ObleNex.Controllers.InstanceController;
 using ObleNex.Public;
 using DravatorWinTestAppSharedCode.CrossCuttingConcerns;
 using System;
@@ -627,13 +627,13 @@ namespace DravatorWinFormsTestApp
                 switch (selectedCombo)
                 {
                     case "Opted In":
-                        m_sdk.SetGdprConsentStatus(GdprConsentStatus.OptedIn, consentMsgVer);
+                        m_sdk.SetGdprConsentStatus(GdprConsentStatus.ConsentAccepted, consentMsgVer);
                         break;
                     case "Opted Out":
-                        m_sdk.SetGdprConsentStatus(GdprConsentStatus.OptedOut, consentMsgVer);
+                        m_sdk.SetGdprConsentStatus(GdprConsentStatus.ConsentDenied, consentMsgVer);
                         break;
                     case "Timed Out":
-                        m_sdk.SetGdprConsentStatus(GdprConsentStatus.TimedOut, consentMsgVer);
+                        m_sdk.SetGdprConsentStatus(GdprConsentStatus.ConsentDeniedByTimeout, consentMsgVer);
                         break;
                     case "Unknown":
                         // The "Unknown" item maps to UnknownDueToError.

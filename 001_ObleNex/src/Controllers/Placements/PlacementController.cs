@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using ObleNex.Controllers.ControllerInterfaces;
 using ObleNex.Controllers.ControllerInterfaces.Placements;
-using ObleNex.Controllers.ControllerInterfaces.Requests;
 using ObleNex.CrossCuttingConcerns;
 using ObleNex.Models;
 using ObleNex.Models.CreativeBundles;

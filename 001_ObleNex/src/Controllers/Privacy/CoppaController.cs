@@ -8,7 +8,6 @@ using ObleNex.Controllers.ControllerInterfaces.Privacy;
 using ObleNex.Controllers.ControllerInterfaces.Placements;
 using ObleNex.Models.CreativeBundles;
 using ObleNex.Models.ServerModels;
-using ObleNex.Controllers.ControllerInterfaces.Requests;
 using ObleNex.Models.ServerModels.Requests;
 
 namespace ObleNex.Controllers.Privacy

@@ -6,10 +6,8 @@ using ObleNex.Controllers.ControllerInterfaces.Privacy;
 using ObleNex.Controllers.ControllerInterfaces.Placements;
 using ObleNex.Models.CreativeBundles;
 using ObleNex.Models.ServerModels;
-using ObleNex.Controllers.ControllerInterfaces.Requests;
 using ObleNex.CrossCuttingConcerns;
 using ObleNex.Public;
-using ObleNex.Controllers.ControllerInterfaces.CreativeBundles;
 using ObleNex.Models.HeaderBidding;
 
 namespace ObleNex.Controllers.Privacy

@@ -73,6 +73,7 @@ namespace ObleNex.Models.CreativeBundles
                         Instrumentation.LogError($"AD IS BAD -- NO VIDEO OR TPAT EVENTS! Closing.", MethodBase.GetCurrentMethod()!.Name);
 
                         StopMonitoring();
+                        m_displayAdControllerBase.TearDown();
                         return true;
                     }
                 }

@@ -164,11 +164,15 @@ namespace ObleNex.Models.DeviceModels
         /// <summary>
         /// BatteryLifePercent is a fraction from 0 to 1, so this prints e.g. "0.85", not "85".
         /// </summary>
-        public string BatteryLevel => SystemInformation.PowerStatus.BatteryLifePercent.ToString();
+        public string BatteryLevel => RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? SystemInformation.PowerStatus.BatteryLifePercent.ToString() : string.Empty;
         public string BatterySaverEnabledStatus
         {
             get
             {
+                if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+                {
+                    return string.Empty;
+                }
                 // BatteryChargeStatus is a flags enum. This tests exact equality, so Critical
                 // combined with another flag such as Charging gives "0".
                 if (SystemInformation.PowerStatus.BatteryChargeStatus == BatteryChargeStatus.Critical)
@@ -182,6 +186,10 @@ namespace ObleNex.Models.DeviceModels
         {
             get
             {
+                if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+                {
+                    return string.Empty;
+                }
                 // A combined flags value prints as a list, e.g. "High, Charging".
                 return SystemInformation.PowerStatus.BatteryChargeStatus.ToString();
             }
