@@ -1,6 +1,7 @@
 using ObleNex.Controllers;
 using ObleNex.CrossCuttingConcerns;
 using ObleNex.Public;
+using System.Configuration;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -78,6 +79,70 @@ namespace ObleNex.Tests
 
             m_sdk.Close(adWindow, result.ZentezaEventId);
             Assert.False(m_sdk.OnUi(() => Application.OpenForms.Cast<Form>().Contains(adWindow)));
+        }
+    
+        [Fact]
+        public void Privacy_SetThroughCalreRen_IsReadBack_Persisted_AndSentWithTheNextRequest()
+        {
+            m_sdk.Sdk.SetCcpaStatus(CcpaConsentStatus.OptedOut);
+            m_sdk.Sdk.SetCoppaStatus(false);
+            m_sdk.Sdk.SetGdprConsentStatus(GdprConsentStatus.ConsentAccepted, "3.1");
+
+            Assert.Equal(CcpaConsentStatus.OptedOut, m_sdk.Sdk.GetCcpaStatus());
+            Assert.False(m_sdk.Sdk.GetCoppaStatus());
+            Assert.Equal(GdprConsentStatus.ConsentAccepted, m_sdk.Sdk.GetGdprConsentStatus());
+            Assert.Equal("3.1", m_sdk.Sdk.GetGdprConsentMessageVersion());
+
+            string settings = File.ReadAllText(ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath);
+            Assert.Contains("<add key=\"CcpaConsent\" value=\"OptedOut\" />", settings);
+            Assert.Contains("<add key=\"CoppaConsent\" value=\"False\" />", settings);
+            Assert.Contains("<add key=\"GdprConsent\" value=\"ConsentAccepted\" />", settings);
+
+            int seen = m_sdk.Server.Requests.Count;
+            m_sdk.OnUi(async () => { await InstanceController.RequestController.SendConfigRequest(); return true; }).GetAwaiter().GetResult();
+            JsonNode user = JsonNode.Parse(m_sdk.Server.Requests.Skip(seen).First(r => r.Path == "/config").Body)!["user"]!;
+            Assert.Equal("opted_out", (string)user["ccpa"]!["status"]!);
+            Assert.False((bool)user["coppa"]!["is_coppa"]!);
+            Assert.Equal("opted_in", (string)user["gdpr"]!["consent_status"]!);
+            Assert.Equal("3.1", (string)user["gdpr"]!["consent_message_version"]!);
+        }
+
+        [Fact]
+        public void HeaderBidding_SuperTokenCarriesTheMergedFields_AndTheMarkupPlaysWithItsImpression()
+        {
+            m_sdk.Sdk.SetCcpaStatus(CcpaConsentStatus.OptedIn);
+            string superToken = m_sdk.Sdk.GetMediationSuperToken("BIDDING", 0);
+            JsonNode fields = JsonNode.Parse(Models.HeaderBidding.RealtimeAdsSuperToken.DecodeSuperTokenIntoString(superToken))!;
+            Assert.Equal("opted_in", (string)fields["user"]!["ccpa"]!["status"]!);
+            Assert.Equal("windows", (string)fields["device"]!["os"]!);
+            Assert.Equal("test-app-extension", (string)fields["ext"]!["config_extension"]!);
+            Assert.StartsWith("ObleNex/", (string)fields["request"]!["sdk_user_agent"]!);
+
+            string markup = m_sdk.Bid("BIDDING", superToken);
+            int seen = m_sdk.Playable.Count;
+            Assert.True(m_sdk.OnUi(() => m_sdk.Sdk.LoadMediatedAd("BIDDING", markup)));
+            SdkFixture.WaitFor(() => m_sdk.Playable.Skip(seen).Any(e => e.Placement == "BIDDING" && e.AdPlayable), "BIDDING playable");
+
+            PrineMex result = m_sdk.OnUi(() => m_sdk.Sdk.PlayMediatedAdAsync(new AdConfig(), "BIDDING", markup)).GetAwaiter().GetResult();
+            Assert.True(result.Success, result.ErrorMessage);
+            SdkFixture.WaitFor(() => m_sdk.Server.TrackingHits.Contains($"/tpat/impression?event_id={result.ZentezaEventId}&placement=BIDDING"), "impression hit");
+            m_sdk.Close(m_sdk.LatestAdWindow(), result.ZentezaEventId);
+        }
+
+        [Fact]
+        public void Diagnostics_ListenerGetsTheSdkLog_UntilItIsRemoved()
+        {
+            var events = new System.Collections.Concurrent.ConcurrentQueue<DiagnosticLogEvent>();
+            EventHandler<DiagnosticLogEvent> listener = (sender, e) => events.Enqueue(e);
+
+            CalreRen.AddDiagnosticListener(listener);
+            m_sdk.Sdk.LoadAd("NO_SUCH_PLACEMENT");
+            Assert.Contains(events, e => e.Level == DiagnosticLogLevel.Error && e.Message == "Don't have a placement with that name!");
+
+            CalreRen.RemoveDiagnosticListener(listener);
+            int count = events.Count;
+            m_sdk.Sdk.LoadAd("NO_SUCH_PLACEMENT");
+            Assert.Equal(count, events.Count);
         }
     }
 }

@@ -116,6 +116,18 @@ namespace ObleNex.Tests
             WaitFor(() => AdEnds.Any(e => e.EventId == eventId), "ad end of " + eventId);
         }
 
+        /// <summary>
+        /// The mediation's part: asks the ad server replacement's bid endpoint for markup.
+        /// </summary>
+        public string Bid(string placement, string superToken)
+        {
+            string body = new System.Text.Json.Nodes.JsonObject { ["app_id"] = AppId, ["placement"] = placement, ["token"] = superToken }.ToJsonString();
+            using var client = new HttpClient();
+            HttpResponseMessage answer = client.PostAsync(Server.BaseUrl + "bid", new StringContent(body)).GetAwaiter().GetResult();
+            Assert.True(answer.IsSuccessStatusCode);
+            return answer.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+        }
+
         public void Dispose()
         {
             Server.Stop();

@@ -209,6 +209,9 @@ namespace ObleNex.Controllers
         {
             try
             {
+                // The ad is over, so its crash watchdog must not close it a second time.
+                m_heartBeatController.m_checkForCreativesThatCrash.StopMonitoring();
+
                 // We'll assume that every time someone starts an ad, they either get a close or time out.
                 CalreRen.NotifyAdEnd(this, new AdEndEventArgs(m_adResponse.EventId, PlacementController.PlacementName));
 

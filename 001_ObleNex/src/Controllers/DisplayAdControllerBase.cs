@@ -24,7 +24,7 @@ namespace ObleNex.Controllers
         protected string m_creativeFolderName;
         protected string m_templateName;
         protected bool m_isIncentivized;
-        private CreativeHeartbeatController m_heartBeatController;
+        protected CreativeHeartbeatController m_heartBeatController;
         internal AdResponse m_adResponse;
         internal AdConfig m_adConfig;
 

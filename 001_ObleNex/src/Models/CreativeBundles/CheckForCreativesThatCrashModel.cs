@@ -88,7 +88,7 @@ namespace ObleNex.Models.CreativeBundles
             }
         }
 
-        void StopMonitoring()
+        internal void StopMonitoring()
         {
             lock (s_syncObject)
             {
