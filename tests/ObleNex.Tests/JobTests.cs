@@ -43,7 +43,10 @@ namespace ObleNex.Tests
         {
             m_sdk.Load("REWARDED");
             var config = new AdConfig { IncentivizedDialogTitleText = "Leave already?", StartMuted = true };
+            DebuggingUtilities.s_useWebView2Debugging = true;
             var (result, adWindow) = m_sdk.Play("REWARDED", config);
+            DebuggingUtilities.s_useWebView2Debugging = false;
+            Assert.True(adWindow.webView.CoreWebView2!.DevToolsWindowRequested);
 
             AdStartEventArgs start = m_sdk.AdStarts.Single(e => e.EventId == result.ZentezaEventId);
             Assert.Equal(("REWARDED", "campaign-1", "creative-1"), (start.Placement, start.CampaignID, start.CreativeID));
@@ -100,7 +103,9 @@ namespace ObleNex.Tests
 
             int seen = m_sdk.Server.Requests.Count;
             m_sdk.OnUi(async () => { await InstanceController.RequestController.SendConfigRequest(); return true; }).GetAwaiter().GetResult();
-            JsonNode user = JsonNode.Parse(m_sdk.Server.Requests.Skip(seen).First(r => r.Path == "/config").Body)!["user"]!;
+            JsonNode body = JsonNode.Parse(m_sdk.Server.Requests.Skip(seen).First(r => r.Path == "/config").Body)!;
+            Assert.Equal("windows", (string)body["device"]!["os"]!);
+            JsonNode user = body["user"]!;
             Assert.Equal("opted_out", (string)user["ccpa"]!["status"]!);
             Assert.False((bool)user["coppa"]!["is_coppa"]!);
             Assert.Equal("opted_in", (string)user["gdpr"]!["consent_status"]!);
