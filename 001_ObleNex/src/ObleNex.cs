@@ -1026,7 +1026,7 @@ namespace ObleNex.Public
 		{
 			try
 			{
-                // Negative sizes are clamped to zero.
+                // Negative sizes are clamped to zero, which sets no limit.
                 if (maxSuperTokenSize<= 0)
                 {
                     maxSuperTokenSize = 0;
@@ -1040,7 +1040,14 @@ namespace ObleNex.Public
                     return string.Empty;
                 }
 
-				return InstanceController.MediationController.GetMediationSuperTokenV4(targetPlacement);
+				string superToken = InstanceController.MediationController.GetMediationSuperTokenV4(targetPlacement);
+                // A token longer than the caller's limit can't be sent whole, so none is returned.
+                if (maxSuperTokenSize > 0 && superToken.Length > maxSuperTokenSize)
+                {
+                    Instrumentation.LogError($"Supertoken is {superToken.Length} long, more than the limit of {maxSuperTokenSize}!", nameof(GetMediationSuperToken));
+                    return string.Empty;
+                }
+				return superToken;
 			}
 			catch (Exception ex)
 			{

@@ -24,7 +24,7 @@ namespace ObleNex.Tests
         public void Initialize_ListsTheAppsPlacements_FromTheConfiguredEndpoint()
         {
             Assert.NotNull(m_sdk.Sdk);
-            Assert.Equal(new[] { "REWARDED", "INTERSTITIAL", "BIDDING", "NO_FILL", "BROKEN_ASSET" }, m_sdk.InitSuccess!.Placements.Select(p => p.Name));
+            Assert.Equal(new[] { "REWARDED", "INTERSTITIAL", "BIDDING", "NO_FILL", "FILL", "BROKEN_ASSET" }, m_sdk.InitSuccess!.Placements.Select(p => p.Name));
             Assert.True(m_sdk.InitSuccess.Placements.Single(p => p.Name == "BIDDING").IsHeaderBidding);
             Assert.Contains(m_sdk.Server.Requests, r => r.Path == "/config" && r.AppId == SdkFixture.AppId);
         }
@@ -116,6 +116,7 @@ namespace ObleNex.Tests
         public void HeaderBidding_SuperTokenCarriesTheMergedFields_AndTheMarkupPlaysWithItsImpression()
         {
             m_sdk.Sdk.SetCcpaStatus(CcpaConsentStatus.OptedIn);
+            Assert.Equal(string.Empty, m_sdk.Sdk.GetMediationSuperToken("BIDDING", 10));
             string superToken = m_sdk.Sdk.GetMediationSuperToken("BIDDING", 0);
             JsonNode fields = JsonNode.Parse(Models.HeaderBidding.RealtimeAdsSuperToken.DecodeSuperTokenIntoString(superToken))!;
             Assert.Equal("opted_in", (string)fields["user"]!["ccpa"]!["status"]!);

@@ -2,7 +2,11 @@ using ObleNex.Controllers;
 using ObleNex.Controllers.Privacy;
 using ObleNex.Models.HeaderBidding;
 using ObleNex.Models.ServerModels.Requests;
+using ObleNex.Models.ServerModels.Responses;
 using ObleNex.Public;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Xunit;
 
 namespace ObleNex.Tests
@@ -53,6 +57,9 @@ namespace ObleNex.Tests
 
             Assert.DoesNotContain(m_sdk.Playable, e => e.Placement == "NO_FILL" && e.AdPlayable);
             Assert.Equal(adRequests, m_sdk.Server.Requests.Count(r => r.Path == "/ads" && r.Body.Contains("NO_FILL")));
+
+            // FILL's name ends NO_FILL's, and NO_FILL's sleep answer is not FILL's.
+            m_sdk.Load("FILL");
         }
 
         [Fact]
@@ -154,6 +161,45 @@ namespace ObleNex.Tests
 
             Assert.DoesNotContain("/tpat/retry0", m_sdk.Server.TrackingHits);
             Assert.Single(m_sdk.Server.TrackingHits, "/tpat/retry1");
+        }
+
+        [Fact]
+        public void ResponseText_KeepsACharacterThatArrivesInTwoReads()
+        {
+            byte[] body = Encoding.UTF8.GetBytes("über");
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/tpat/split";
+            // A server that sends the first byte of "ü", then the rest a moment later.
+            Task.Run(() =>
+            {
+                using TcpClient client = listener.AcceptTcpClient();
+                NetworkStream stream = client.GetStream();
+                var request = new StreamReader(stream);
+                while (!string.IsNullOrEmpty(request.ReadLine()))
+                {
+                }
+                byte[] head = Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n");
+                stream.Write(head, 0, head.Length);
+                stream.Write(body, 0, 1);
+                Thread.Sleep(300);
+                stream.Write(body, 1, body.Length - 1);
+            });
+
+            ResponseBase? answer = null;
+            EventHandler<ResponseBase> handler = (s, r) => { if (r.OriginalRequest.Url == url) answer = r; };
+            InstanceController.RequestController.RequestComplete += handler;
+            try
+            {
+                m_sdk.OnUi(async () => { await InstanceController.RequestController.SendTpat(url); return true; }).GetAwaiter().GetResult();
+            }
+            finally
+            {
+                InstanceController.RequestController.RequestComplete -= handler;
+                listener.Stop();
+            }
+
+            Assert.Equal("über", answer!.ResponseAsString);
         }
     }
 }

@@ -215,8 +215,9 @@ namespace ObleNex.Controllers
                 // We'll assume that every time someone starts an ad, they either get a close or time out.
                 CalreRen.NotifyAdEnd(this, new AdEndEventArgs(m_adResponse.EventId, PlacementController.PlacementName));
 
-                // Unregister our size changed event.
+                // Unregister our size changed and move events.
                 GetMainForm().SizeChanged -= DisplayAdController_SizeChanged;
+                GetMainForm().Move -= DisplayAdController_SizeChanged;
 
                 // Setting m_formPopup to null also makes the resize handler skip its work, because
                 // that handler checks m_formPopup.

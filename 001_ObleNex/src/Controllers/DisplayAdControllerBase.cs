@@ -240,7 +240,8 @@ namespace ObleNex.Controllers
                 Instrumentation.LogError($"sender1 is null in NavigationCompleted", nameof(CoreWebView2_NavigationCompleted));
                 return;
             }
-            WebView2 sender = (WebView2)sender1;
+            // The core webview raises this event too, so the sender is not always the control.
+            WebView2? sender = sender1 as WebView2;
 
             try
             {

@@ -15,8 +15,8 @@ namespace ObleNex.Controllers
 
         private string m_nameSpace = string.Empty;
         /// <summary>
-        /// Completed only when setup succeeds; if Initialize throws, this task is never completed
-        /// and WaitUntilReady keeps waiting.
+        /// Completed with the outcome of setup, or faulted if Initialize throws, so WaitUntilReady
+        /// never keeps waiting.
         /// </summary>
         private TaskCompletionSource<bool> m_ready = new TaskCompletionSource<bool>();
 
@@ -28,15 +28,13 @@ namespace ObleNex.Controllers
         }
 
         /// <summary>
-        /// Returns false only if the ready task faults; a setup failure leaves the task pending
-        /// rather than faulted.
+        /// Returns false when setup failed or threw.
         /// </summary>
         public async Task<bool> WaitUntilReady()
         {
             try
             {
-                await m_ready.Task;
-                return true;
+                return await m_ready.Task;
             }
             catch (Exception e)
             {
@@ -55,13 +53,14 @@ namespace ObleNex.Controllers
         {
             try
             {
-                m_fileSystemModel.Initialize(m_nameSpace);
+                bool initialized = m_fileSystemModel.Initialize(m_nameSpace);
                 // Set after the model initializes so waiters never see a half-built folder layout.
-                m_ready.SetResult(true);
+                m_ready.SetResult(initialized);
             }
             catch (Exception e)
             {
                 Instrumentation.LogException(e);
+                m_ready.SetException(e);
             }
         }
     }

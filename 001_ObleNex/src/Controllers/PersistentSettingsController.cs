@@ -662,19 +662,22 @@ namespace ObleNex.Controllers
         }
 
         /// <summary>
-        /// Never returns null; an absent or whitespace-only value reads as an empty string. Unlike
-        /// the other properties, it takes no lock.
+        /// Never returns null; an absent or whitespace-only value reads as an empty string. Like
+        /// the other properties, it takes the lock around the shared configuration.
         /// </summary>
         public string ConfigExtension
         {
             get
             {
-                string val = GetSettingStringValue(k_configExtension);
-                if (string.IsNullOrWhiteSpace(val))
+                lock (s_syncLock)
                 {
-                    val = string.Empty;
+                    string val = GetSettingStringValue(k_configExtension);
+                    if (string.IsNullOrWhiteSpace(val))
+                    {
+                        val = string.Empty;
+                    }
+                    return val;
                 }
-                return val;
             }
             set
             {
@@ -685,7 +688,10 @@ namespace ObleNex.Controllers
                 {
                     val = string.Empty;
                 }
-                SetSettingStringValue(k_configExtension, val);
+                lock (s_syncLock)
+                {
+                    SetSettingStringValue(k_configExtension, val);
+                }
             }
         }
     }

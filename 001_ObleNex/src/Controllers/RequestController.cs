@@ -368,9 +368,10 @@ namespace ObleNex.Controllers
 
                             DateTime retryAfterDate;
                             // Retry-After may be an HTTP date or a number of seconds; both become
-                            // seconds from now.
+                            // seconds from now. The parsed date is local time, so it is turned
+                            // into UTC before the comparison.
                             if (DateTime.TryParse(retryAfterStr, out retryAfterDate))
-                                diff = (int)(retryAfterDate - DateTime.UtcNow).TotalSeconds;
+                                diff = (int)(retryAfterDate.ToUniversalTime() - DateTime.UtcNow).TotalSeconds;
                             else
                                 int.TryParse(retryAfterStr, out diff);
 
@@ -397,6 +398,11 @@ namespace ObleNex.Controllers
                                 var foldername = ((AssetRequest)request).BundleFolderName;
 
                                 actual = await WriteHttpResponseToFile(foldername, filename, httpResponse, responseStream);
+
+                                // A file that could not be written takes the error path, so the
+                                // bundle is marked bad instead of counted as downloaded.
+                                if (actual == 0)
+                                    throw new WebException(string.Format("Couldn't write {0} to {1}", filename, foldername));
 
                                 // we stash the location of this asset and its content type for later reference by asset precacher
                                 ((AssetResponse)netResult).AssetRelativePath = $"ms-appdata:///local/{InstanceController.NameSpace}/{InstanceController.FileSystemController?.CreativesFolder!.Name}/{foldername}/{filename}";
@@ -503,9 +509,9 @@ namespace ObleNex.Controllers
                 }
 
                 string fullPath = Path.Combine(bundleFolder.DesktopFolderPath, fileName);
-                // OpenWrite does not truncate, so a shorter new download over a longer old file
-                // leaves the old tail bytes.
-                using (Stream output = File.OpenWrite(fullPath))
+                // Create truncates, so a shorter new download over a longer old file leaves no old
+                // tail bytes.
+                using (Stream output = File.Create(fullPath))
                     responseStream.CopyTo(output);
 
                 // The length is cast to int, so files of 2 GB or more overflow this count.
@@ -595,10 +601,10 @@ namespace ObleNex.Controllers
             // quite the same thing -- these are more about catching zombie Tasks, whereas the 
             // HttpResponseStream timeouts are about maximum time between byte stream reads.
 
-            CancellationTokenSource cancellationTokenSource = new CancellationTokenSource(15000);
+            using CancellationTokenSource cancellationTokenSource = new CancellationTokenSource(15000);
 
             var taskCompletionSource = new TaskCompletionSource<decimal>();
-            cancellationTokenSource.Token.Register(() =>
+            using CancellationTokenRegistration registration = cancellationTokenSource.Token.Register(() =>
             {
                 try
                 {
@@ -616,11 +622,13 @@ namespace ObleNex.Controllers
                 {
                     byte[] buffer = new byte[4096];
                     int read;
+                    // The decoder keeps the bytes of a character split across chunks until the
+                    // rest of it arrives.
+                    System.Text.Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
+                    char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(4096)];
                     while ((read = await responseStream.ReadAsync(buffer, 0, 4096)) > 0)
                     {
-                        // Each 4096-byte chunk is decoded alone, so a multi-byte character split
-                        // across chunks is decoded wrongly.
-                        netResult.ResponseAsString += System.Text.Encoding.UTF8.GetString(buffer, 0, read);
+                        netResult.ResponseAsString += new string(chars, 0, decoder.GetChars(buffer, 0, read, chars, 0));
                         actual += read;
                     }
                 }

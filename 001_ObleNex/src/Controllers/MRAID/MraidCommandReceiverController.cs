@@ -24,9 +24,8 @@ namespace ObleNex.Controllers.MRAID
         /// <param name="displayAdController">Controller that owns the ad.</param>
         public bool ProcessReceivedMraidCommand(string fullCommandString, DisplayAdControllerBase displayAdController)
         {
-            // Anything that is not a well-formed URI is logged and refused. A relative string can
-            // pass this check and then fail in the Uri constructor below.
-            if (Uri.IsWellFormedUriString(fullCommandString, UriKind.RelativeOrAbsolute))
+            // Anything that is not a well-formed absolute URI is logged and refused.
+            if (Uri.IsWellFormedUriString(fullCommandString, UriKind.Absolute))
             {
                 Uri scriptUrl = new Uri(fullCommandString);
 
@@ -128,9 +127,10 @@ namespace ObleNex.Controllers.MRAID
 
                 case "actionwithvalue":
                     {
-                        // The indexer throws KeyNotFoundException if "event" or "value" is missing
-                        // from the query. That exception is not caught here.
-                        displayAdController.CurrentBundleStatsController.RememberActionWithValue(queryAsDict["event"], queryAsDict["value"]);
+                        // A missing "event" or "value" is remembered as null.
+                        queryAsDict.TryGetValue("event", out string actionEvent);
+                        queryAsDict.TryGetValue("value", out string actionValue);
+                        displayAdController.CurrentBundleStatsController.RememberActionWithValue(actionEvent, actionValue);
                         return true;
                     }
 

@@ -60,9 +60,8 @@ namespace ObleNex.Controllers.Placements
                     return false;
                 }
 
-                // Exactly one ready bundle counts as loaded; a count above one falls through and
-                // may request another ad.
-                if (m_creativeBundleList.GetReadyBundleCount() == 1)
+                // Any ready bundle counts as loaded, so no other ad is requested.
+                if (m_creativeBundleList.GetReadyBundleCount() > 0)
                 {
                     CalreRen.NotifyAdPlayable(this, new AdPlayableEventArgs(true, m_placementModel.Name));
                     Instrumentation.LogWarning($"{m_placementModel.Name} already has an ad bundle loaded.");
@@ -172,17 +171,17 @@ namespace ObleNex.Controllers.Placements
         {
             try
             {
-                // A failed asset download for this slot cancels the pending response; the ad_part
-                // group suffix ties it to this slot.
-                if (response.Result == NetworkResultStatus.ERROR && response.OriginalRequest.Group.EndsWith($"_{m_placementModel.Name}_ad_part"))
+                // A failed asset download for this slot cancels the pending response; the whole
+                // ad_part group name ties it to this slot.
+                if (response.Result == NetworkResultStatus.ERROR && response.OriginalRequest.Group == RequestController.GetCustomGroupName(InstanceController.NameSpace, $"_{m_placementModel.Name}_ad_part"))
                 {
                     ResetAdResponse();
                     return;
                 }
 
                 // Only this slot's ad requests are handled; every slot gets every completion
-                // event.
-                if (!response.OriginalRequest.Group.EndsWith($"{m_placementModel.Name}_ad_request"))
+                // event, and a slot named like the end of another's name must not take its ads.
+                if (response.OriginalRequest.Group != RequestController.GetCustomGroupName(InstanceController.NameSpace, $"_{m_placementModel.Name}_ad_request"))
                 {
                     return;
                 }

@@ -43,8 +43,9 @@ namespace ObleNex.Models.CreativeBundles
 
                     if (!m_creativeBundleUnseenControllers.TryDequeue(out nextBundleController))
                     {
-                        // not needed since we protect against this up top with an Assert() but just to make VS Code happy...
-                        return null;
+                        // The queue ran out, for example on a stale ready count: null is returned
+                        // after the unready bundles below are deleted.
+                        break;
                     }
 
                     readyToPlay = nextBundleController.BundleIsReadyToPlay();
@@ -189,17 +190,13 @@ namespace ObleNex.Models.CreativeBundles
 
         /// <summary>
         /// Numbers cycle 1..255 and then 0, so a name like "main_3" can repeat after 256 bundles.
-        /// The increment is atomic, but the wrap and the later read are not.
+        /// Each call wraps its own atomic increment, so two threads never get the same number.
         /// </summary>
         internal string GetFolderNameForCreativeBundle(string placementName)
         {
-            Interlocked.Increment(ref m_bundleNumber);
-            if (m_bundleNumber > 255)
-            {
-                m_bundleNumber = 0;
-            }
+            int bundleNumber = Interlocked.Increment(ref m_bundleNumber) % 256;
 
-            var newBundleFolderName = FilePathUtilities.ConvertToValidFolderName($"{placementName}_{m_bundleNumber}");
+            var newBundleFolderName = FilePathUtilities.ConvertToValidFolderName($"{placementName}_{bundleNumber}");
 
             return newBundleFolderName;
         }

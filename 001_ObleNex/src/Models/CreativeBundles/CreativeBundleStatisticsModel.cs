@@ -3,8 +3,8 @@ using System.Collections.Concurrent;
 namespace ObleNex.Models.CreativeBundles
 {
     /// <summary>
-    /// Actions are keyed by UtcNow, so two actions in the same clock tick collide and the second is
-    /// dropped by TryAdd.
+    /// Actions are keyed by UtcNow; an action in the same clock tick as an earlier one takes the
+    /// next free tick.
     /// </summary>
     internal class CreativeBundleStatisticsModel
     {
@@ -14,7 +14,10 @@ namespace ObleNex.Models.CreativeBundles
         internal void RememberActionWithValue(string action, string actionValue)
         {
             var now = DateTime.UtcNow;
-            ActionsWithValues.TryAdd(now, new KeyValuePair<string, string>(action, actionValue));
+            while (!ActionsWithValues.TryAdd(now, new KeyValuePair<string, string>(action, actionValue)))
+            {
+                now = now.AddTicks(1);
+            }
         }
     }
 }

@@ -12,9 +12,8 @@ namespace ObleNex.Models.DeviceModels
     internal class DeviceInfo : IDeviceInfo
     {
         /// <summary>
-        /// Completed only from the NavigationCompleted handler, so if WebView2 initialization fails
-        /// or never navigates, IsDeviceInfoReady never finishes and the device info is never
-        /// logged.
+        /// Completed from the NavigationCompleted handler, or from GetDefaultUserAgentString when
+        /// WebView2 initialization fails, so IsDeviceInfoReady finishes with or without a user agent.
         /// </summary>
         TaskCompletionSource<bool> m_doneGettingUserAgentString = new TaskCompletionSource<bool>();
         string m_version = string.Empty;
@@ -43,11 +42,10 @@ namespace ObleNex.Models.DeviceModels
 
         #region Screen Info
         /// <summary>
-        /// These give the size of the first open form, not the monitor. They throw if no form is
-        /// open.
+        /// The size of the primary monitor, readable from any thread and with no form open.
         /// </summary>
-        public long ScreenWidth { get => Application.OpenForms[0].Width; }
-        public long ScreenHeight { get => Application.OpenForms[0].Height; }
+        public long ScreenWidth { get => Screen.PrimaryScreen.Bounds.Width; }
+        public long ScreenHeight { get => Screen.PrimaryScreen.Bounds.Height; }
         #endregion
 
         #region OS Info
@@ -241,9 +239,8 @@ namespace ObleNex.Models.DeviceModels
                     {
                         if (ni.OperationalStatus == OperationalStatus.Up)
                         {
-                            // Any up interface whose type is not Unknown, wired included, is
-                            // reported as "wifi".
-                            if (ni.NetworkInterfaceType != NetworkInterfaceType.Unknown)
+                            // Only an up wireless LAN interface is reported as "wifi".
+                            if (ni.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
                             {
                                 return "wifi";
                             }
@@ -254,8 +251,8 @@ namespace ObleNex.Models.DeviceModels
                 {
                     Instrumentation.LogException(ex, "ConnectionType");
                 }
-                // Reached on an exception or when no up interface qualifies. The capital U differs
-                // from the lowercase values above.
+                // Reached on an exception or when no up interface qualifies, as on a wired or
+                // offline machine. The capital U differs from the lowercase values above.
                 return "Unknown";
             }
         }
@@ -382,6 +379,8 @@ namespace ObleNex.Models.DeviceModels
         {
             try
             {
+                // The control made by the field initializer is replaced here, so it is released.
+                webViewForUaAgent.Dispose();
                 webViewForUaAgent = new WebView2();
                 webViewForUaAgent.CoreWebView2InitializationCompleted += (s, arg) =>
                 {
@@ -391,6 +390,7 @@ namespace ObleNex.Models.DeviceModels
                         {
                             Instrumentation.LogError("WebView2 initialization failed.", "GetDefaultUserAgentString");
                             Instrumentation.LogException(arg.InitializationException, "GetDefaultUserAgentString");
+                            m_doneGettingUserAgentString.TrySetResult(true);
                             return;
                         }
                         // Loading a minimal page is what raises NavigationCompleted, where the
@@ -400,16 +400,16 @@ namespace ObleNex.Models.DeviceModels
                     catch (Exception ex)
                     {
                         Instrumentation.LogException(ex, "GetDefaultUserAgentString");
+                        m_doneGettingUserAgentString.TrySetResult(true);
                     }
                 };
                 webViewForUaAgent.NavigationCompleted += async (s, arg) =>
                 {
                     try
                     {
-                        // ExecuteScriptAsync returns the script result JSON-encoded, so UserAgent
-                        // holds the string with its surrounding double quotes, e.g. "\"Mozilla/5.0
-                        // ...\"" rather than Mozilla/5.0 ....
-                        UserAgent = await webViewForUaAgent.ExecuteScriptAsync("eval('navigator.userAgent');");
+                        // ExecuteScriptAsync returns the script result JSON-encoded, so the quotes
+                        // and escapes are decoded away; a null result reads as empty.
+                        UserAgent = System.Text.Json.JsonSerializer.Deserialize<string>(await webViewForUaAgent.ExecuteScriptAsync("eval('navigator.userAgent');")) ?? string.Empty;
                     }
                     catch (Exception ex)
                     {
@@ -417,8 +417,9 @@ namespace ObleNex.Models.DeviceModels
                     }
                     finally
                     {
-                        // SetResult may run only once per TaskCompletionSource; a second
-                        // NavigationCompleted would throw here.
+                        // The control and its browser process are released once the user agent is
+                        // read, so no second NavigationCompleted arrives.
+                        webViewForUaAgent.Dispose();
                         webViewForUaAgent = null;
                         m_doneGettingUserAgentString.SetResult(true);
                     }
@@ -431,6 +432,7 @@ namespace ObleNex.Models.DeviceModels
             catch (Exception ex)
             {
                 Instrumentation.LogException(ex, "GetDefaultUserAgentString");
+                m_doneGettingUserAgentString.TrySetResult(true);
             }
         }
         #endregion

@@ -57,7 +57,15 @@ namespace ObleNex.Models.ServerModels.Responses.JSON
 
         protected JsonArray? SafelyGetArray(JsonObject jsonObject, string key)
         {
-            return jsonObject[key]?.AsArray();
+            try
+            {
+                return jsonObject[key]?.AsArray();
+            }
+            catch (Exception ex)
+            {
+                Instrumentation.LogException(ex, nameof(SafelyGetArray));
+                return null;
+            }
         }
 
         /// <summary>
