@@ -119,23 +119,27 @@ namespace DravatorWinFormsTestApp
                 CalreRen.OnInitializationFailure += CalreRen_OnInitializationFailure;
                 CalreRen.OnAdPlayableChanged -= CalreRen_OnAdPlayableChanged;
                 CalreRen.OnAdPlayableChanged += CalreRen_OnAdPlayableChanged;
+                CalreRen.RemoveDiagnosticListener(CalreRen_OnDiagnostic);
                 CalreRen.AddDiagnosticListener(CalreRen_OnDiagnostic);
                 CalreRen.OnAdStart -= CalreRen_OnAdStart;
                 CalreRen.OnAdStart += CalreRen_OnAdStart;
                 CalreRen.OnAdEnd -= CalreRen_OnAdEnd;
                 CalreRen.OnAdEnd += CalreRen_OnAdEnd;
-                // A malformed endpoint makes the Uri constructor throw. The catch below logs it
-                // and InitializeAsync is not called.
+                // A malformed endpoint makes the Uri constructor throw. The catch below logs it,
+                // InitializeAsync is not called and the button is enabled again for a retry.
                 ObleNexConfig sdkConfig = new ObleNexConfig { 
                     ApiEndpoint = new Uri(textBoxApiEndpoint.Text.Trim()),
                     PublisherDisabledAshwidTracking = checkBoxDisableAshwidTracking.Checked,
                 };
                 
                 m_sdk = await CalreRen.InitializeAsync(textBoxAppId.Text.Trim(), sdkConfig);
+                // InitializeAsync gives null when it throws; a later call runs it again.
+                this.buttonStartZenteza.Enabled = (m_sdk == null);
             }
             catch (Exception ex)
             {
                 Instrumentation.LogException(ex);
+                this.buttonStartZenteza.Enabled = true;
             }
         }
 
@@ -331,6 +335,14 @@ namespace DravatorWinFormsTestApp
             var logString = string.Empty;
             try
             {
+                // The SDK may log from another thread; the text box is written on its own thread.
+                // BeginInvoke does not wait, so a thread that logs while holding a lock can't
+                // block on the UI thread.
+                if (txtBoxDiagnosticLog.InvokeRequired)
+                {
+                    txtBoxDiagnosticLog.BeginInvoke(new System.Windows.Forms.MethodInvoker(delegate { CalreRen_OnDiagnostic(sender, e); }));
+                    return;
+                }
                 lock (m_diagnosticText)
                 {
                     logString = e.ToString();
