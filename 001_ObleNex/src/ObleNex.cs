@@ -1001,7 +1001,7 @@ namespace ObleNex.Public
         /// <summary>
         /// Undocumented API call to set the GDPR value to unknown.
         /// </summary>
-        internal void ResetGdprConsentStatusToUnkown()
+        internal void ResetGdprConsentStatusToUnknown()
         {
             try
             {
@@ -1009,7 +1009,7 @@ namespace ObleNex.Public
             }
             catch (Exception ex)
             {
-                Instrumentation.LogException(ex, nameof(ResetGdprConsentStatusToUnkown));
+                Instrumentation.LogException(ex, nameof(ResetGdprConsentStatusToUnknown));
             }
         }
 

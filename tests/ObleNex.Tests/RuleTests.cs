@@ -114,7 +114,7 @@ namespace ObleNex.Tests
             GdprController.s_gdprDebugOverride = true;
             try
             {
-                m_sdk.Sdk.ResetGdprConsentStatusToUnkown();
+                m_sdk.Sdk.ResetGdprConsentStatusToUnknown();
                 // What an ad's start does while consent is required: arms the watch.
                 InstanceController.MraidBridgePropertiesController.GetInitializeProperties("fullscreen", false);
                 Assert.True(InstanceController.PersistentSettingsController.WatchForGDPRTimeout);

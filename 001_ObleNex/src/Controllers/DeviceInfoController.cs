@@ -7,7 +7,7 @@ using System.Globalization;
 
 namespace ObleNex.Controllers
 {
-    /* This sequencing of initializing Device Info, and then tressing it as Ready everywhere, seems
+    /* This sequencing of initializing Device Info, and then treating it as Ready everywhere, seems
      * really awkward.  Maybe that has to do with this being developed before device info...? */
     internal class DeviceInfoController : ControllerInterfaces.IDeviceInfoController
     {
@@ -56,7 +56,7 @@ namespace ObleNex.Controllers
                 { "device[ext][zenteza][windows][battery_level]", m_deviceInfo.BatteryLevel },
 
                 // Storage Info
-                { "device[ext][zenteza][windows][storage_bytes_available]", m_deviceInfo.FreeSpc.ToString() },
+                { "device[ext][zenteza][windows][storage_bytes_available]", m_deviceInfo.FreeSpace.ToString() },
                 { "device[ext][zenteza][windows][time_zone]", m_deviceInfo.TimeZone },
                 { "device[ext][zenteza][windows][os_name]", m_deviceInfo.OsName },
             };

@@ -86,8 +86,8 @@ namespace ObleNex.Controllers
                 ConcurrentDictionary<string, string> tokenDict = m_adResponse.GetAllAdReplacements();
 
                 // Overwrite url-specific tokens with local file path version.
-                var x = InstanceController.FileSystemController.CreativesFolder;
-                var y = x.CreateSubFolder(m_creativeFolderName);
+                var creativesFolder = InstanceController.FileSystemController.CreativesFolder;
+                var bundleFolder = creativesFolder.CreateSubFolder(m_creativeFolderName);
 
                 List<string> creativeFileKeys = new List<string>();
                 creativeFileKeys.Add("templateURL");
@@ -101,7 +101,7 @@ namespace ObleNex.Controllers
                     if (tokenDict.ContainsKey(fileKey))
                     {
                         string filename = Path.GetFileName(new Uri(tokenDict[fileKey]).LocalPath);
-                        tokenDict[fileKey] = Path.Combine(y.DesktopFolderPath, filename);
+                        tokenDict[fileKey] = Path.Combine(bundleFolder.DesktopFolderPath, filename);
                     }
                 }
 
@@ -233,15 +233,13 @@ namespace ObleNex.Controllers
         }
 
         // Inject MRAID and then start the ad
-        protected async void CoreWebView2_NavigationCompleted(object? sender1, CoreWebView2NavigationCompletedEventArgs e)
+        protected async void CoreWebView2_NavigationCompleted(object? sender, CoreWebView2NavigationCompletedEventArgs e)
         {
-            if (sender1 == null)
+            if (sender == null)
             {
-                Instrumentation.LogError($"sender1 is null in NavigationCompleted", nameof(CoreWebView2_NavigationCompleted));
+                Instrumentation.LogError($"sender is null in NavigationCompleted", nameof(CoreWebView2_NavigationCompleted));
                 return;
             }
-            // The core webview raises this event too, so the sender is not always the control.
-            WebView2? sender = sender1 as WebView2;
 
             try
             {
@@ -314,19 +312,18 @@ namespace ObleNex.Controllers
         /// Handles messages posted by the creative. Only when the command processor returns true is
         /// notifyCommandComplete sent back to the same WebView2.
         /// </summary>
-        protected async void CoreWebView2_WebMessageReceived(object? sender1, CoreWebView2WebMessageReceivedEventArgs e)
+        protected async void CoreWebView2_WebMessageReceived(object? sender, CoreWebView2WebMessageReceivedEventArgs e)
         {
-            if (sender1 == null)
+            if (sender == null)
             {
-                Instrumentation.LogError($"sender1 is null in WebMessageReceived", nameof(CoreWebView2_WebMessageReceived));
+                Instrumentation.LogError($"sender is null in WebMessageReceived", nameof(CoreWebView2_WebMessageReceived));
                 return;
             }
-            if (sender1 as WebView2 == null)
+            if (sender is not WebView2 webView)
             {
-                Instrumentation.LogError($"sender1 wasn't the WebView2 in WebMessageReceived", nameof(CoreWebView2_WebMessageReceived));
+                Instrumentation.LogError($"sender wasn't the WebView2 in WebMessageReceived", nameof(CoreWebView2_WebMessageReceived));
                 return;
             }
-            var sender = (WebView2)sender1;
 
             try
             {
@@ -344,7 +341,7 @@ namespace ObleNex.Controllers
                 if (InstanceController.MraidCommandReceiverController.ProcessReceivedMraidCommand(command, this))
                 {
                     string jsCommand = $"if(window.zenteza){{window.zenteza.mraidBridge.notifyCommandComplete();}}";
-                    var result = await sender.ExecuteScriptAsync(jsCommand);
+                    await webView.ExecuteScriptAsync(jsCommand);
                 }
             }
             catch (Exception ex)

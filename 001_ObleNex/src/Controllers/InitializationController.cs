@@ -27,7 +27,7 @@ internal class InitializationController : ControllerInterfaces.IInitializationCo
     /// <summary>
     /// Guards LastConfigResponse and GetDataAsDictionary; the other properties are not locked.
     /// </summary>
-    private object s_syncObject = new object();
+    private object m_syncObject = new object();
     #region RefreshTime
     /// <summary>
     /// Milliseconds; 86400000 ms is 24 hours. Replaced by the server value once a config is
@@ -53,14 +53,14 @@ internal class InitializationController : ControllerInterfaces.IInitializationCo
     {
         get
         {
-            lock (s_syncObject)
+            lock (m_syncObject)
             {
                 return m_lastConfigResponse;
             }
         }
         set
         {
-            lock (s_syncObject)
+            lock (m_syncObject)
             {
                 m_lastConfigResponse = value;
             }
@@ -192,7 +192,7 @@ internal class InitializationController : ControllerInterfaces.IInitializationCo
             {
                 Name = parser.GetReferenceIdFromPlacement(placement),
                 IsAutoCached = parser.GetAutoCachedFromPlacement(placement),
-                IsIncentivized = parser.GetIsIncentivzedFromPlacement(placement),
+                IsIncentivized = parser.GetIsIncentivizedFromPlacement(placement),
                 IsHeaderBidding = parser.GetIsHeaderBiddingFromPlacement(placement),
                 MaxHeaderBiddingCache = parser.GetMaxHbCacheFromPlacement(placement)
             };
@@ -254,7 +254,7 @@ internal class InitializationController : ControllerInterfaces.IInitializationCo
     /// </summary>
     public IDictionary<string, string> GetDataAsDictionary()
     {
-        lock (s_syncObject)
+        lock (m_syncObject)
         {
                 var ret = new Dictionary<string, string>()
               {

@@ -199,7 +199,7 @@ namespace ObleNex.Controllers
             {
                 List<RequestBase> pendingRequestsList = m_table.GetPendingRequests();
                 List<RequestBase> outgoingRequestsList = new();
-                List<RequestBase> outgoingMaxRetiresList = new();
+                List<RequestBase> outgoingMaxRetriesList = new();
 
                 foreach (RequestBase pendingRequest in pendingRequestsList)
                 {
@@ -215,14 +215,14 @@ namespace ObleNex.Controllers
                     }
                     else
                     {
-                        outgoingMaxRetiresList.Add(pendingRequest);
+                        outgoingMaxRetriesList.Add(pendingRequest);
                     }
                 }
 
                 /*
                  * remove requests with max out retries from database
                  */
-                foreach (RequestBase requestBase in outgoingMaxRetiresList)
+                foreach (RequestBase requestBase in outgoingMaxRetriesList)
                 {
                     m_table.RemoveRequest(requestBase);
                 }
@@ -443,18 +443,18 @@ namespace ObleNex.Controllers
 
         private void UnzipTemplateFile(string filename, string creativeFolderName)
         {
-            var socmaCache = InstanceController.FileSystemController.CreativesFolder;
+            var creativesFolder = InstanceController.FileSystemController.CreativesFolder;
             // The combined path is checked to stay inside the creatives folder, so a folder or
             // file name with ".." cannot reach elsewhere.
-            if (!IsInsideFolder(socmaCache.DesktopFolderPath, Path.Combine(socmaCache.DesktopFolderPath, creativeFolderName, filename)))
+            if (!IsInsideFolder(creativesFolder.DesktopFolderPath, Path.Combine(creativesFolder.DesktopFolderPath, creativeFolderName, filename)))
             {
                 Instrumentation.LogError($"Can't unzip {filename} because {creativeFolderName} is outside CreativesFolder.", "UnzipTemplateFile");
                 return;
             }
-            var bundleFolder = socmaCache.CreateSubFolder(creativeFolderName);
+            var bundleFolder = creativesFolder.CreateSubFolder(creativeFolderName);
 
             var archiveFilePath = Path.Combine(bundleFolder.DesktopFolderPath, filename);
-            var extractPath = Path.Combine(socmaCache.DesktopFolderPath, creativeFolderName);
+            var extractPath = Path.Combine(creativesFolder.DesktopFolderPath, creativeFolderName);
             // Each entry overwrites an earlier extracted file instead of throwing; an entry that
             // would land outside the bundle folder throws, as ExtractToDirectory does.
             using (ZipArchive archive = ZipFile.OpenRead(archiveFilePath))

@@ -674,7 +674,7 @@ namespace DravatorWinFormsTestApp
                 }
 
                 // The label is not re-read after the reset; it shows fixed text.
-                m_sdk.ResetGdprConsentStatusToUnkown();
+                m_sdk.ResetGdprConsentStatusToUnknown();
 
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine("GDPR consent status has been reset to unknown.");

@@ -87,20 +87,18 @@ namespace ObleNex.Controllers.Privacy
         /// Overwrites the CCPA value only if the request already carries the key; requests built
         /// without standard data are left unchanged.
         /// </summary>
-        public void UpdateCcpaStatusInCaseItChanged(RequestBase req1)
+        public void UpdateCcpaStatusInCaseItChanged(RequestBase request)
         {
             try
             {
-                if (req1.Data == null)
+                if (request.Data == null)
                 {
                     return;
                 }
 
-                if (req1.Data.ContainsKey(k_ccpaKey))
+                if (request.Data.ContainsKey(k_ccpaKey))
                 {
-                    var req1Data = req1.Data;
-
-                    req1Data[k_ccpaKey] = CcpaConsentStatusInServerFormat();
+                    request.Data[k_ccpaKey] = CcpaConsentStatusInServerFormat();
                 }
             }
             catch (Exception error)

@@ -114,24 +114,24 @@ namespace ObleNex.Controllers.Privacy
             return new Dictionary<string, string> { { k_coppaKey, coppaStatus.ToString()! } };
         }
 
-        public void UpdateCoppaStatusInCaseItChanged(RequestBase req1)
+        public void UpdateCoppaStatusInCaseItChanged(RequestBase request)
         {
             try
             {
                 // Requests with no data dictionary are left untouched; empty dictionaries are
                 // skipped by the check below as well.
-                if (req1.Data == null)
+                if (request.Data == null)
                 {
                     return;
                 }
 
                 var coppaStatus = GetCoppaStatus();
                 
-                if (coppaStatus.HasValue && req1.Data != null && req1.Data.Count > 0)
+                if (coppaStatus.HasValue && request.Data != null && request.Data.Count > 0)
                 {
                     // Overwrites any stale value so a queued request carries the status current at
                     // send time, not at queue time.
-                    req1.Data[k_coppaKey] = coppaStatus.ToString()!;
+                    request.Data[k_coppaKey] = coppaStatus.ToString()!;
                 }
             }
             catch (Exception e)

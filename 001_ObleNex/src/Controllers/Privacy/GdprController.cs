@@ -183,13 +183,13 @@ namespace ObleNex.Controllers.Privacy
                 return;
             }
             
-            var persistenSettingsControlelr = InstanceController.PersistentSettingsController;
-            if (persistenSettingsControlelr.GdprConsentStatus != GdprConsentStatusInternal.ConsentUnknown)
+            var persistentSettingsController = InstanceController.PersistentSettingsController;
+            if (persistentSettingsController.GdprConsentStatus != GdprConsentStatusInternal.ConsentUnknown)
             {
                 Instrumentation.LogWarning("Not watching for GDPR Consent Timeout, because we've already set a value.");
                 return;
             }
-            persistenSettingsControlelr.WatchForGDPRTimeout = true;
+            persistentSettingsController.WatchForGDPRTimeout = true;
         }
 
         public void CheckWatchForTimeout()

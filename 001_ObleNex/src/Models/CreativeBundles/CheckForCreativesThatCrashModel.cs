@@ -26,7 +26,7 @@ namespace ObleNex.Models.CreativeBundles
         /// </summary>
         DateTime m_lastCommandTime = DateTime.UtcNow.AddSeconds(SECONDS_TO_WAIT);
 
-        object s_syncObject = new object();
+        object m_syncObject = new object();
 
         bool m_enabled = true;
 
@@ -36,17 +36,17 @@ namespace ObleNex.Models.CreativeBundles
         {
             m_displayAdControllerBase = (DisplayAdController)displayAdControllerBase;
 
-            m_smartTimer = new SmartTimer(Constants.CHECK_FOR_BAD_CREATIVES_WAIT, M_timer_Tick);
+            m_smartTimer = new SmartTimer(Constants.CHECK_FOR_BAD_CREATIVES_WAIT, SmartTimer_Tick);
         }
 
         /// <summary>
         /// Returning true appears to tell SmartTimer to stop; false keeps it ticking.
         /// </summary>
-        bool M_timer_Tick()
+        bool SmartTimer_Tick()
         {
             try
             {
-                lock (s_syncObject)
+                lock (m_syncObject)
                 {
                     if (!m_enabled)
                     {
@@ -90,7 +90,7 @@ namespace ObleNex.Models.CreativeBundles
 
         internal void StopMonitoring()
         {
-            lock (s_syncObject)
+            lock (m_syncObject)
             {
                 m_enabled = false;
 
@@ -118,7 +118,7 @@ namespace ObleNex.Models.CreativeBundles
         {
             try
             {
-                lock (s_syncObject)
+                lock (m_syncObject)
                 {
                     // Every call, even with an empty event or after monitoring has stopped, resets
                     // the inactivity clock.

@@ -24,7 +24,7 @@ namespace ObleNex.Models.DeviceModels
         string m_hardwareId = string.Empty;
         public string NetworkOperator { get; private set; } = string.Empty;
 
-        WebView2 webViewForUaAgent = new WebView2();
+        WebView2 webViewForUserAgent = new WebView2();
         public DeviceInfo()
         {
             // The network operator is read synchronously. The user agent is only started here and
@@ -139,7 +139,7 @@ namespace ObleNex.Models.DeviceModels
         #endregion
 
         #region Free Storage
-        public ulong FreeSpc
+        public ulong FreeSpace
         {
             get
             {
@@ -290,11 +290,11 @@ namespace ObleNex.Models.DeviceModels
             get
             {
                 // Open the registry key
-                string _advertisingInfofKeyPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\AdvertisingInfo";
+                string _advertisingInfoKeyPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\AdvertisingInfo";
                 string _advertisingId = @"Id";
 
                 using var keyOuter = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
-                using var keyToGetAdvIdInfo = keyOuter.OpenSubKey(_advertisingInfofKeyPath);
+                using var keyToGetAdvIdInfo = keyOuter.OpenSubKey(_advertisingInfoKeyPath);
                 // A missing AdvertisingInfo key yields an empty ID, which makes AdTrackingEnabled
                 // false.
                 if (keyToGetAdvIdInfo == null) return string.Empty;
@@ -356,7 +356,7 @@ namespace ObleNex.Models.DeviceModels
             Instrumentation.LogMessage($"language : {Language}", "LogDeviceInfo");
             Instrumentation.LogMessage($"locale : {Locale}", "LogDeviceInfo");
             Instrumentation.LogMessage($"msaid : {AdvertiserId}", "LogDeviceInfo");
-            Instrumentation.LogMessage($"storage_bytes : {FreeSpc}", "LogDeviceInfo");
+            Instrumentation.LogMessage($"storage_bytes : {FreeSpace}", "LogDeviceInfo");
             Instrumentation.LogMessage($"time_zone : {TimeZone}", "LogDeviceInfo");
             Instrumentation.LogMessage($"lmt : {!AdTrackingEnabled}", "LogDeviceInfo");
             Instrumentation.LogMessage($"make : {Manufacturer}", "LogDeviceInfo");
@@ -380,9 +380,9 @@ namespace ObleNex.Models.DeviceModels
             try
             {
                 // The control made by the field initializer is replaced here, so it is released.
-                webViewForUaAgent.Dispose();
-                webViewForUaAgent = new WebView2();
-                webViewForUaAgent.CoreWebView2InitializationCompleted += (s, arg) =>
+                webViewForUserAgent.Dispose();
+                webViewForUserAgent = new WebView2();
+                webViewForUserAgent.CoreWebView2InitializationCompleted += (s, arg) =>
                 {
                     try
                     {
@@ -395,7 +395,7 @@ namespace ObleNex.Models.DeviceModels
                         }
                         // Loading a minimal page is what raises NavigationCompleted, where the
                         // user agent is read.
-                        webViewForUaAgent.NavigateToString("<html></html>");
+                        webViewForUserAgent.NavigateToString("<html></html>");
                     }
                     catch (Exception ex)
                     {
@@ -403,13 +403,13 @@ namespace ObleNex.Models.DeviceModels
                         m_doneGettingUserAgentString.TrySetResult(true);
                     }
                 };
-                webViewForUaAgent.NavigationCompleted += async (s, arg) =>
+                webViewForUserAgent.NavigationCompleted += async (s, arg) =>
                 {
                     try
                     {
                         // ExecuteScriptAsync returns the script result JSON-encoded, so the quotes
                         // and escapes are decoded away; a null result reads as empty.
-                        UserAgent = System.Text.Json.JsonSerializer.Deserialize<string>(await webViewForUaAgent.ExecuteScriptAsync("eval('navigator.userAgent');")) ?? string.Empty;
+                        UserAgent = System.Text.Json.JsonSerializer.Deserialize<string>(await webViewForUserAgent.ExecuteScriptAsync("eval('navigator.userAgent');")) ?? string.Empty;
                     }
                     catch (Exception ex)
                     {
@@ -419,15 +419,15 @@ namespace ObleNex.Models.DeviceModels
                     {
                         // The control and its browser process are released once the user agent is
                         // read, so no second NavigationCompleted arrives.
-                        webViewForUaAgent.Dispose();
-                        webViewForUaAgent = null;
+                        webViewForUserAgent.Dispose();
+                        webViewForUserAgent = null;
                         m_doneGettingUserAgentString.SetResult(true);
                     }
                 };
                 // Starts the core initialization, which raises
                 // CoreWebView2InitializationCompleted. Failures may arrive there as
                 // InitializationException instead of being thrown here.
-                await webViewForUaAgent.EnsureCoreWebView2Async();
+                await webViewForUserAgent.EnsureCoreWebView2Async();
             }
             catch (Exception ex)
             {

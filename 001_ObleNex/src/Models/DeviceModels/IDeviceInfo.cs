@@ -17,7 +17,7 @@ internal interface IDeviceInfo
     /// <summary>
     /// Unsigned, so free space can never be reported as negative.
     /// </summary>
-    ulong FreeSpc { get; }
+    ulong FreeSpace { get; }
     string BatteryLevel { get; }
     string BatterySaverEnabledStatus { get; }
     string BatteryState { get; }

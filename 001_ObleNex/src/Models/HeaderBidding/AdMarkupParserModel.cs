@@ -40,16 +40,16 @@ namespace ObleNex.Models.HeaderBidding
                     // head of an empty array.
                     if (seatbid.Count > 0)
                     {
-                        var item_0 = SafelyGetFirstArrayElement(seatbid);
+                        var firstSeatbid = SafelyGetFirstArrayElement(seatbid);
 
-                        var bids = SafelyGetArray(item_0, "bid");
+                        var bids = SafelyGetArray(firstSeatbid, "bid");
                         if (bids != null)
                         {
                             if (bids.Count > 0)
                             {
-                                var bids_0 = SafelyGetFirstArrayElement(bids);
+                                var firstBid = SafelyGetFirstArrayElement(bids);
 
-                                m_adMarkup = SafelyGetStringValue(bids_0, "adm");
+                                m_adMarkup = SafelyGetStringValue(firstBid, "adm");
                             }
                         }
                     }

@@ -12,20 +12,20 @@ namespace ObleNex.Models.HeaderBidding
         internal static string UnEncodeAndUnGzipString(string encodedToken)
         {
             var decoded = Convert.FromBase64String(encodedToken);
-            using var secondStream = new GZipStream(new MemoryStream(decoded), CompressionMode.Decompress);
-            var secondBuffer = new byte[4096];
+            using var gzipStream = new GZipStream(new MemoryStream(decoded), CompressionMode.Decompress);
+            var buffer = new byte[4096];
             using var finalStream = new MemoryStream();
-            var fillerLength2 = 0;
+            var bytesRead = 0;
             // The read loop stops at the first zero-length read, which marks the end of the gzip
             // stream.
             do
             {
-                fillerLength2 = secondStream.Read(secondBuffer, 0, 4096);
-                if (fillerLength2 > 0)
+                bytesRead = gzipStream.Read(buffer, 0, 4096);
+                if (bytesRead > 0)
                 {
-                    finalStream.Write(secondBuffer, 0, fillerLength2);
+                    finalStream.Write(buffer, 0, bytesRead);
                 }
-            } while (fillerLength2 > 0);
+            } while (bytesRead > 0);
             finalStream.Flush();
             return Encoding.UTF8.GetString(finalStream.ToArray());
         }

@@ -6,11 +6,11 @@ namespace ObleNex.Models.HeaderBidding
     internal class OrdinalViewCountModel
     {
         int m_ordinalRequestCount = 1;
-        object s_syncObject = new object();
+        object m_syncObject = new object();
 
         internal int GetOrdinalRequestCount()
         {
-            lock (s_syncObject)
+            lock (m_syncObject)
             {
                 return m_ordinalRequestCount;
             }
@@ -18,7 +18,7 @@ namespace ObleNex.Models.HeaderBidding
 
         internal void ResetOrdinalRequestCount()
         {
-            lock (s_syncObject)
+            lock (m_syncObject)
             {
                 m_ordinalRequestCount = 1;
             }
@@ -26,7 +26,7 @@ namespace ObleNex.Models.HeaderBidding
 
         public void IncrementOrdinalRequestCount()
         {
-            lock (s_syncObject)
+            lock (m_syncObject)
             {
                 m_ordinalRequestCount++;
             }

@@ -35,6 +35,6 @@ namespace ObleNex.Controllers.ControllerInterfaces.Privacy
         /// Compares the status sent with the request to the current status and updates it if it
         /// differs.
         /// </summary>
-        void UpdateCcpaStatusInCaseItChanged(RequestBase req1);
+        void UpdateCcpaStatusInCaseItChanged(RequestBase request);
     }
 }

@@ -39,6 +39,6 @@ namespace ObleNex.Controllers.ControllerInterfaces.Privacy
         /// Compares the status sent with the request to the current status and updates it if it
         /// differs.
         /// </summary>
-        void UpdateCoppaStatusInCaseItChanged(RequestBase req1);
+        void UpdateCoppaStatusInCaseItChanged(RequestBase request);
     }
 }

@@ -27,7 +27,7 @@ namespace ObleNex.Models.ServerModels.Responses.JSON
         private const string k_template = "template";
         private const string k_refresh_time = "refresh_time";
         private const string k_disable_ad_id = "disable_ad_id";
-        private const string k_hearbeat_check_enabled = "heartbeat_check_enabled";
+        private const string k_heartbeat_check_enabled = "heartbeat_check_enabled";
         private const string k_gdpr = "gdpr";
         private const string k_endpoints = "endpoints";
         private const string k_ads = "ads";
@@ -109,7 +109,7 @@ namespace ObleNex.Models.ServerModels.Responses.JSON
             return SafelyGetBoolValue(currentPlacement, k_is_auto_cached);
         }
 
-        internal bool GetIsIncentivzedFromPlacement(JsonObject currentPlacement)
+        internal bool GetIsIncentivizedFromPlacement(JsonObject currentPlacement)
         {
             return SafelyGetBoolValue(currentPlacement, k_is_incentivized);
         }
@@ -159,7 +159,7 @@ namespace ObleNex.Models.ServerModels.Responses.JSON
             {
                 return false;
             }
-            return SafelyGetBoolValue(templateSection, k_hearbeat_check_enabled);
+            return SafelyGetBoolValue(templateSection, k_heartbeat_check_enabled);
         }
 
         /// <summary>
