@@ -116,7 +116,7 @@ namespace ObleNex.Views
                 }
 
                 Instrumentation.LogMessage("Opening Store URL: " + url.AbsoluteUri, nameof(OpenStoreUrl));
-                bool success = ShowUserUrl(url);
+                ShowUserUrl(url);
             }
             catch (Exception ex)
             {
@@ -145,7 +145,7 @@ namespace ObleNex.Views
 
                 // The value is decoded before parsing, the same as for store links; a bad value
                 // throws and is logged, not passed on.
-                bool success = ShowUserUrl(new Uri(Uri.UnescapeDataString(url)));
+                ShowUserUrl(new Uri(Uri.UnescapeDataString(url)));
             }
             catch (Exception ex)
             {

@@ -83,7 +83,7 @@ namespace ObleNex.Controllers
                 Dictionary<string, string> dictUpdate = new Dictionary<string, string>();
                 dictUpdate["isViewable"] = isAppActive.ToString().ToLower();
                 // The task is not awaited, so this handler returns before the script has run.
-                var x = NotifyPropertiesChanged(dictUpdate);
+                _ = NotifyPropertiesChanged(dictUpdate);
             }
             catch(Exception ex)
             {
@@ -130,8 +130,8 @@ namespace ObleNex.Controllers
                 if ((m_formPopup != null) && (m_webView != null))
                 {
                     m_formPopup.webView.ContentLoading -= WebView_ContentLoading;
-                    var hasInited = await EnsureWebViewCoreIsInitialized();
-                    var hasInjected = await InjectMraid(m_webView.CoreWebView2);
+                    await EnsureWebViewCoreIsInitialized();
+                    await InjectMraid(m_webView.CoreWebView2);
                 }
                 else
                 {
@@ -192,7 +192,7 @@ namespace ObleNex.Controllers
                     jobjAllDetails.Add("defaultPosition", defaultPosition);
                     jobjAllDetails.Add("currentPosition", currentPosition);
 
-                    var x = NotifyPropertiesChanged(jobjAllDetails.ToString());
+                    _ = NotifyPropertiesChanged(jobjAllDetails.ToString());
                 }
             }
             catch(Exception ex) 

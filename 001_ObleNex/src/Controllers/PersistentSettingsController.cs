@@ -79,7 +79,6 @@ namespace ObleNex.Controllers
                 s_localSettings.AppSettings.Settings.Add(key, newValue.ToString());
             }
             s_localSettings.Save();
-            s_localSettings.Save();
             ConfigurationManager.RefreshSection("appSettings");
             }
 
@@ -228,7 +227,7 @@ namespace ObleNex.Controllers
                             // The value is stored as the enum member name, so renaming a member
                             // makes older saved values fail to parse; the catch then reports
                             // ConsentUnknown.
-                            var result = (GdprConsentStatusInternal)Enum.Parse(typeof(GdprConsentStatusInternal), val.ToString());
+                            var result = (GdprConsentStatusInternal)Enum.Parse(typeof(GdprConsentStatusInternal), val);
                             return result;
                         }
                     }
@@ -272,7 +271,7 @@ namespace ObleNex.Controllers
                         }
                         else
                         {
-                            var result = (ZentezaConsentSource)Enum.Parse(typeof(ZentezaConsentSource), val.ToString());
+                            var result = (ZentezaConsentSource)Enum.Parse(typeof(ZentezaConsentSource), val);
                             return result;
                         }
                     }
@@ -436,9 +435,8 @@ namespace ObleNex.Controllers
         }
 
         /// <summary>
-        /// Waits the until ready.
+        /// Nothing is loaded asynchronously, so this is always ready at once.
         /// </summary>
-        /// <returns>The until ready.</returns>
         public async Task<bool> WaitUntilReady()
         {
             await Task.CompletedTask;
@@ -625,7 +623,7 @@ namespace ObleNex.Controllers
                         }
                         else
                         {
-                            var result = (CcpaConsentStatusInternal)Enum.Parse(typeof(CcpaConsentStatusInternal), val.ToString());
+                            var result = (CcpaConsentStatusInternal)Enum.Parse(typeof(CcpaConsentStatusInternal), val);
                             return result;
                         }
                     }

@@ -37,7 +37,6 @@ namespace ObleNex.Controllers
             request.Headers.TryAdd("User-Agent", VersionStringModels.PlatformSdkUserAgent(Constants.DEFAULT_PLUGIN_NAME));
             request.Headers.TryAdd("Zenteza-Version", "5.10.0");
 
-            string acceptLanguage = System.Globalization.CultureInfo.CurrentCulture.Name;
             // The header is lower-cased, so a culture of "en-US" is sent as "en-us".
             request.Headers.TryAdd("Accept-Language", System.Globalization.CultureInfo.CurrentCulture.Name.ToLower());
 
@@ -287,7 +286,6 @@ namespace ObleNex.Controllers
             try
             {
                 var httpClient = HttpClientModel.GetHttpClient();
-                string temp = request.Group;
                 foreach (string getParameterName in request.Query.Keys)
                     url = string.Concat(url, (url.IndexOf("?") != -1 ? "&" : "?"), string.Format("{0}={1}", Uri.EscapeDataString(getParameterName), Uri.EscapeDataString(request.Query[getParameterName])));
 
@@ -625,8 +623,8 @@ namespace ObleNex.Controllers
                     // The decoder keeps the bytes of a character split across chunks until the
                     // rest of it arrives.
                     System.Text.Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
-                    char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(4096)];
-                    while ((read = await responseStream.ReadAsync(buffer, 0, 4096)) > 0)
+                    char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(buffer.Length)];
+                    while ((read = await responseStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
                     {
                         netResult.ResponseAsString += new string(chars, 0, decoder.GetChars(buffer, 0, read, chars, 0));
                         actual += read;

@@ -35,9 +35,7 @@ namespace ObleNex.Controllers.MRAID
 
                     // The return value tells the caller whether to keep processing commands. False
                     // stops processing.
-                    bool ret = RunMraidCommand(scriptUrl, displayAdController);
-
-                    return ret;
+                    return RunMraidCommand(scriptUrl, displayAdController);
                 }
                 else
                 {

@@ -28,7 +28,7 @@ namespace ObleNex.Controllers.Placements
 
             // Fire-and-forget: true only means the slot exists; the outcome arrives through the
             // playable notifications.
-            Task<bool> task = m_placements[placement].LoadAd();
+            _ = m_placements[placement].LoadAd();
             return true;
         }
 

@@ -10,7 +10,7 @@ namespace ObleNex.Models.CreativeBundles
     /// </summary>
     internal class CheckForCreativesThatCrashModel
     {
-        DisplayAdController m_displayAdControllerBase;
+        DisplayAdControllerBase m_displayAdControllerBase;
 
         #region SmartTimer
         const int SECONDS_TO_WAIT = 4;
@@ -34,13 +34,13 @@ namespace ObleNex.Models.CreativeBundles
 
         public CheckForCreativesThatCrashModel(DisplayAdControllerBase displayAdControllerBase)
         {
-            m_displayAdControllerBase = (DisplayAdController)displayAdControllerBase;
+            m_displayAdControllerBase = displayAdControllerBase;
 
             m_smartTimer = new SmartTimer(Constants.CHECK_FOR_BAD_CREATIVES_WAIT, SmartTimer_Tick);
         }
 
         /// <summary>
-        /// Returning true appears to tell SmartTimer to stop; false keeps it ticking.
+        /// Returning true tells SmartTimer to stop; false keeps it ticking.
         /// </summary>
         bool SmartTimer_Tick()
         {

@@ -42,8 +42,6 @@ namespace ObleNex.Models.Database
                 var returnValue = new List<T>();
                 foreach (var item in m_dict)
                 {
-                    var val = (RequestBase)item.Value;
-
                     if ((item.Value.State == NetworkRequestState.NEW) &&
                         (item.Value.When <= DateTime.UtcNow))
                     {

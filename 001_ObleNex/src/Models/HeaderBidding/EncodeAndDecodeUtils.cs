@@ -20,7 +20,7 @@ namespace ObleNex.Models.HeaderBidding
             // stream.
             do
             {
-                bytesRead = gzipStream.Read(buffer, 0, 4096);
+                bytesRead = gzipStream.Read(buffer, 0, buffer.Length);
                 if (bytesRead > 0)
                 {
                     finalStream.Write(buffer, 0, bytesRead);

@@ -18,9 +18,7 @@ namespace ObleNex.Controllers.CreativeBundles.CreativeBundleLoaders
         /// </summary>
         public MraidBundleLoaderController(AdResponse adResponse, CreativeBundleModel model, string placementName, string folderName) : base(adResponse, model, placementName, folderName)
         {
-            Dictionary<string, string> urls = new Dictionary<string, string>();
-
-            urls = GetAllUrls(adResponse, model);
+            Dictionary<string, string> urls = GetAllUrls(adResponse, model);
 
             urls = RemoveDuplicateUrls(urls);
 
