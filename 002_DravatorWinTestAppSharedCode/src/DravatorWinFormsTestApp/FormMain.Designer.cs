@@ -43,12 +43,12 @@ namespace DravatorWinFormsTestApp
             this.buttonStartZenteza = new System.Windows.Forms.Button();
             this.tabPageOptions = new System.Windows.Forms.TabPage();
             this.checkBoxMuteSound = new System.Windows.Forms.CheckBox();
-            this.label9 = new System.Windows.Forms.Label();
+            this.labelInitializationOptions = new System.Windows.Forms.Label();
             this.textBoxYPosition = new System.Windows.Forms.TextBox();
             this.labelYPosition = new System.Windows.Forms.Label();
             this.textBoxXPosition = new System.Windows.Forms.TextBox();
             this.labelXPosition = new System.Windows.Forms.Label();
-            this.label6 = new System.Windows.Forms.Label();
+            this.labelPlayAdOptions = new System.Windows.Forms.Label();
             this.textBoxIncentivizedContinueText = new System.Windows.Forms.TextBox();
             this.labelContinue = new System.Windows.Forms.Label();
             this.textBoxIncentivizedCloseText = new System.Windows.Forms.TextBox();
@@ -57,7 +57,7 @@ namespace DravatorWinFormsTestApp
             this.labelBody = new System.Windows.Forms.Label();
             this.textBoxIncentivizedTitleText = new System.Windows.Forms.TextBox();
             this.labelTitle = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.labelIncentivizedAlertText = new System.Windows.Forms.Label();
             this.tabPageDebug = new System.Windows.Forms.TabPage();
             this.checkBoxEnableWebView2Debugging = new System.Windows.Forms.CheckBox();
             this.textBoxCharlesProxyPort = new System.Windows.Forms.TextBox();
@@ -256,12 +256,12 @@ namespace DravatorWinFormsTestApp
             // tabPageOptions
             // 
             this.tabPageOptions.Controls.Add(this.checkBoxMuteSound);
-            this.tabPageOptions.Controls.Add(this.label9);
+            this.tabPageOptions.Controls.Add(this.labelInitializationOptions);
             this.tabPageOptions.Controls.Add(this.textBoxYPosition);
             this.tabPageOptions.Controls.Add(this.labelYPosition);
             this.tabPageOptions.Controls.Add(this.textBoxXPosition);
             this.tabPageOptions.Controls.Add(this.labelXPosition);
-            this.tabPageOptions.Controls.Add(this.label6);
+            this.tabPageOptions.Controls.Add(this.labelPlayAdOptions);
             this.tabPageOptions.Controls.Add(this.textBoxIncentivizedContinueText);
             this.tabPageOptions.Controls.Add(this.labelContinue);
             this.tabPageOptions.Controls.Add(this.textBoxIncentivizedCloseText);
@@ -270,7 +270,7 @@ namespace DravatorWinFormsTestApp
             this.tabPageOptions.Controls.Add(this.labelBody);
             this.tabPageOptions.Controls.Add(this.textBoxIncentivizedTitleText);
             this.tabPageOptions.Controls.Add(this.labelTitle);
-            this.tabPageOptions.Controls.Add(this.label2);
+            this.tabPageOptions.Controls.Add(this.labelIncentivizedAlertText);
             this.tabPageOptions.Location = new System.Drawing.Point(4, 24);
             this.tabPageOptions.Name = "tabPageOptions";
             this.tabPageOptions.Padding = new System.Windows.Forms.Padding(3);
@@ -289,16 +289,16 @@ namespace DravatorWinFormsTestApp
             this.checkBoxMuteSound.Text = "Start Muted";
             this.checkBoxMuteSound.UseVisualStyleBackColor = true;
             // 
-            // label9
+            // labelInitializationOptions
             // 
-            this.label9.AutoSize = true;
-            this.label9.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-            this.label9.Location = new System.Drawing.Point(20, 22);
-            this.label9.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.label9.Name = "label9";
-            this.label9.Size = new System.Drawing.Size(121, 15);
-            this.label9.TabIndex = 14;
-            this.label9.Text = "Initialization Options";
+            this.labelInitializationOptions.AutoSize = true;
+            this.labelInitializationOptions.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+            this.labelInitializationOptions.Location = new System.Drawing.Point(20, 22);
+            this.labelInitializationOptions.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.labelInitializationOptions.Name = "labelInitializationOptions";
+            this.labelInitializationOptions.Size = new System.Drawing.Size(121, 15);
+            this.labelInitializationOptions.TabIndex = 14;
+            this.labelInitializationOptions.Text = "Initialization Options";
             // 
             // textBoxYPosition
             // 
@@ -336,16 +336,16 @@ namespace DravatorWinFormsTestApp
             this.labelXPosition.TabIndex = 10;
             this.labelXPosition.Text = "X Position";
             // 
-            // label6
+            // labelPlayAdOptions
             // 
-            this.label6.AutoSize = true;
-            this.label6.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-            this.label6.Location = new System.Drawing.Point(379, 22);
-            this.label6.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.label6.Name = "label6";
-            this.label6.Size = new System.Drawing.Size(93, 15);
-            this.label6.TabIndex = 9;
-            this.label6.Text = "Play Ad Options";
+            this.labelPlayAdOptions.AutoSize = true;
+            this.labelPlayAdOptions.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+            this.labelPlayAdOptions.Location = new System.Drawing.Point(379, 22);
+            this.labelPlayAdOptions.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.labelPlayAdOptions.Name = "labelPlayAdOptions";
+            this.labelPlayAdOptions.Size = new System.Drawing.Size(93, 15);
+            this.labelPlayAdOptions.TabIndex = 9;
+            this.labelPlayAdOptions.Text = "Play Ad Options";
             // 
             // textBoxIncentivizedContinueText
             // 
@@ -419,16 +419,16 @@ namespace DravatorWinFormsTestApp
             this.labelTitle.TabIndex = 1;
             this.labelTitle.Text = "Title";
             // 
-            // label2
+            // labelIncentivizedAlertText
             // 
-            this.label2.AutoSize = true;
-            this.label2.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-            this.label2.Location = new System.Drawing.Point(162, 22);
-            this.label2.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(197, 15);
-            this.label2.TabIndex = 0;
-            this.label2.Text = "Incentivized Placement Alert Text";
+            this.labelIncentivizedAlertText.AutoSize = true;
+            this.labelIncentivizedAlertText.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+            this.labelIncentivizedAlertText.Location = new System.Drawing.Point(162, 22);
+            this.labelIncentivizedAlertText.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.labelIncentivizedAlertText.Name = "labelIncentivizedAlertText";
+            this.labelIncentivizedAlertText.Size = new System.Drawing.Size(197, 15);
+            this.labelIncentivizedAlertText.TabIndex = 0;
+            this.labelIncentivizedAlertText.Text = "Incentivized Placement Alert Text";
             // 
             // tabPageDebug
             // 
@@ -960,7 +960,7 @@ namespace DravatorWinFormsTestApp
         private System.Windows.Forms.ListBox listBoxPlacements;
         private System.Windows.Forms.Button buttonOpenDatabase;
         private System.Windows.Forms.TextBox txtBoxDiagnosticLog;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label labelIncentivizedAlertText;
         private System.Windows.Forms.Label labelTitle;
         private System.Windows.Forms.TextBox textBoxIncentivizedTitleText;
         private System.Windows.Forms.TextBox textBoxIncentivizedBodyText;
@@ -975,12 +975,12 @@ namespace DravatorWinFormsTestApp
         private System.Windows.Forms.TextBox textBoxCharlesProxyPort;
         private System.Windows.Forms.Label labelCharlesPort;
         private System.Windows.Forms.CheckBox checkBoxEnableWebView2Debugging;
-        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.Label labelPlayAdOptions;
         private System.Windows.Forms.TextBox textBoxYPosition;
         private System.Windows.Forms.Label labelYPosition;
         private System.Windows.Forms.TextBox textBoxXPosition;
         private System.Windows.Forms.Label labelXPosition;
-        private System.Windows.Forms.Label label9;
+        private System.Windows.Forms.Label labelInitializationOptions;
         private System.Windows.Forms.CheckBox checkBoxMuteSound;
         private System.Windows.Forms.GroupBox groupBoxGdpr;
         private System.Windows.Forms.Label labelGdprConsentMsgVer;

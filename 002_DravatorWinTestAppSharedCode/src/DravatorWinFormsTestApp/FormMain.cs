@@ -14,7 +14,7 @@ namespace DravatorWinFormsTestApp
     {
         private CalreRen m_sdk = null!;
         private ConcurrentDictionary<string, bool> m_placementWithBundles = new();
-        private string m_diagnosticText = string.Empty;
+        private string m_diagnosticLogLock = string.Empty;
 
         public FormMain()
         {
@@ -343,7 +343,7 @@ namespace DravatorWinFormsTestApp
                     txtBoxDiagnosticLog.BeginInvoke(new System.Windows.Forms.MethodInvoker(delegate { CalreRen_OnDiagnostic(sender, e); }));
                     return;
                 }
-                lock (m_diagnosticText)
+                lock (m_diagnosticLogLock)
                 {
                     logString = e.ToString();
                     var text = this.txtBoxDiagnosticLog.Text;
@@ -709,8 +709,8 @@ namespace DravatorWinFormsTestApp
                 // Null is shown as "(null)" so it stays distinct from an empty version string.
                 sb.AppendFormat("Consent Message Version: {0}", consentMessageVersion == null ? "(null)" : consentMessageVersion);
                 sb.AppendLine();
-                var serverCMV = ObleNex.Controllers.InstanceController.PersistentSettingsController.GdprLastConsentMessageVersionFromServer;
-                sb.AppendFormat("Server Consent Message Version: {0}", serverCMV == null ? "(null)" : serverCMV);
+                var serverConsentMessageVersion = ObleNex.Controllers.InstanceController.PersistentSettingsController.GdprLastConsentMessageVersionFromServer;
+                sb.AppendFormat("Server Consent Message Version: {0}", serverConsentMessageVersion == null ? "(null)" : serverConsentMessageVersion);
                 sb.AppendLine();
                 sb.AppendFormat("Consent Timestamp: {0}", ObleNex.Controllers.InstanceController.PersistentSettingsController.GdprConsentTimestamp.ToString());
                 sb.AppendLine();
