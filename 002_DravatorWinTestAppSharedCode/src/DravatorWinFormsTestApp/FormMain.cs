@@ -21,7 +21,7 @@ namespace DravatorWinFormsTestApp
             InitializeComponent();
 
             //Hard coding in test id.
-            textBoxAppId.Text = @"YOUR_APP_ID";
+            textBoxAppId.Text = Constants.DEFAULT_APP_ID;
 
             // Each -= before its += keeps at most one copy of the handler attached, so running
             // this wiring again never makes a click fire twice.
@@ -146,7 +146,7 @@ namespace DravatorWinFormsTestApp
         private void CalreRen_OnInitializationFailure(object? sender, InitializationFailureEventArgs e)
         {
             Instrumentation.LogMessage($"Failed initialization; {e.ErrorMessage}");
-            Instrumentation.ShowUserMessage("Couldn't initialize!", "Dravator");
+            Instrumentation.ShowUserMessage("Couldn't initialize!");
         }
 
         private void CalreRen_OnInitializationSuccess(object? sender, InitializationSuccessEventArgs e)
@@ -385,9 +385,7 @@ namespace DravatorWinFormsTestApp
             var deviceInfo = new ObleNex.Models.DeviceModels.DeviceInfo();
 
             // Get the advertiser ID
-            string ADID = deviceInfo.AdvertiserId;
-
-            labelAdvertiserIdValue.Text = ADID;
+            labelAdvertiserIdValue.Text = deviceInfo.AdvertiserId;
         }
 
         private void buttonRefreshAshwid_Click(object? sender, EventArgs? e)
@@ -396,9 +394,7 @@ namespace DravatorWinFormsTestApp
             var deviceInfo = new ObleNex.Models.DeviceModels.DeviceInfo();
 
             // Get the hardware ID
-            string ASHWID = deviceInfo.HardwareId;
-
-            labelAshwidValue.Text = ASHWID;
+            labelAshwidValue.Text = deviceInfo.HardwareId;
         }
         
         private void buttonCcpaSet_Click(object? sender, EventArgs? e)
@@ -410,13 +406,13 @@ namespace DravatorWinFormsTestApp
                 // static.
                 if (m_sdk == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
                 if (comboBoxCcpa.SelectedItem == null)
                 {
-                    Instrumentation.ShowUserMessage("Please select a CCPA Consent value.", "Dravator");
+                    Instrumentation.ShowUserMessage("Please select a CCPA Consent value.");
                     return;
                 }
                 string? selectedCcpa = comboBoxCcpa.SelectedItem?.ToString();
@@ -424,7 +420,7 @@ namespace DravatorWinFormsTestApp
                 // reaches default, which throws, and the exception is logged.
                 if (selectedCcpa == null)
                 {
-                    Instrumentation.ShowUserMessage("Please select a CCPA Consent value. (2)", "Dravator");
+                    Instrumentation.ShowUserMessage("Please select a CCPA Consent value. (2)");
                 }
                 switch (selectedCcpa)
                 {
@@ -455,7 +451,7 @@ namespace DravatorWinFormsTestApp
                 // Reset checks only the SDK's instance controller, not m_sdk.
                 if (CalreRen.s_instanceController == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
@@ -476,12 +472,12 @@ namespace DravatorWinFormsTestApp
             {
                 if (m_sdk == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
                 if (CalreRen.s_instanceController == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
@@ -506,20 +502,20 @@ namespace DravatorWinFormsTestApp
 
                 if (m_sdk == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
                 if (comboBoxCoppa.SelectedItem == null)
                 {
-                    Instrumentation.ShowUserMessage("Please select a COPPA Consent value.", "Dravator");
+                    Instrumentation.ShowUserMessage("Please select a COPPA Consent value.");
                     return;
                 }
                 string? selectedCoppa = comboBoxCoppa.SelectedItem?.ToString();
                 // A null selection here also falls through to default, which throws and is logged.
                 if (selectedCoppa == null)
                 {
-                    Instrumentation.ShowUserMessage("Please select a COPPA Consent value. (2)", "Dravator");
+                    Instrumentation.ShowUserMessage("Please select a COPPA Consent value. (2)");
                 }
                 switch (selectedCoppa)
                 {
@@ -548,12 +544,12 @@ namespace DravatorWinFormsTestApp
             {
                 if (m_sdk == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
                 if (CalreRen.s_instanceController == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
@@ -574,12 +570,12 @@ namespace DravatorWinFormsTestApp
             {
                 if (m_sdk == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
                 if (CalreRen.s_instanceController == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
@@ -618,20 +614,20 @@ namespace DravatorWinFormsTestApp
             {
                 if (m_sdk == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
                 if (comboBoxGdpr.SelectedItem == null)
                 {
-                    Instrumentation.ShowUserMessage("Please select a GDPR Consent value.", "Dravator");
+                    Instrumentation.ShowUserMessage("Please select a GDPR Consent value.");
                     return;
                 }
                 // The pattern both rejects non-string items and gives the typed value used by the
                 // switch.
                 if (comboBoxGdpr.SelectedItem is not string selectedCombo)
                 {
-                    Instrumentation.ShowUserMessage("Please select a GDPR Consent value. (2)", "Dravator");
+                    Instrumentation.ShowUserMessage("Please select a GDPR Consent value. (2)");
                     return;
                 }
                 // The trimmed version is passed as is, so an empty box sends an empty string.
@@ -669,7 +665,7 @@ namespace DravatorWinFormsTestApp
             {
                 if (m_sdk == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
@@ -691,12 +687,12 @@ namespace DravatorWinFormsTestApp
             {
                 if (m_sdk == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
                 if (CalreRen.s_instanceController == null)
                 {
-                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.", "Dravator");
+                    Instrumentation.ShowUserMessage("CalreRen instance is not initialized.");
                     return;
                 }
 
